@@ -268,7 +268,7 @@ public class GameResult : PlaneBase
         var info = message as GameNetwork.S2C_Response_Leave_Room;
         GameNetwork.Leave_Room_Result result = (GameNetwork.Leave_Room_Result)info.Result;
         // On any other result the state is left unchanged, so the player stays in the room.
-        if (result == GameNetwork.Leave_Room_Result.Leave_Room_Success)
+        if (result == GameNetwork.Leave_Room_Result.Leave_Room_Result_Success)
             RedThreeRoom.Instance.GState = RedThreeRoom.GameState.STATE_LEAVE_ROOM;
     }
     void Leave()

@@ -83,7 +83,7 @@ public class LogIn : SceneBase
             GameObject genericHelp = new GameObject("GenericHelp", typeof(GenericHelp));
             GameObject systemNotify = new GameObject("SystemNotify", typeof(SystemNotify));
         }
-        FirstNetWorkConnect.Instance.StartCheckNetwork();
+        FirstNetWorkConnect.Instance.StartCheckNetwork(true);
         StartCoroutine(WaitforNetWorkConnect());
     }
 

@@ -329,12 +329,12 @@ public class RedThreeRoom : SceneBase
         if (PlayerInfo.roomData.IsScore)
         {
             string share = string.Format(" 房号【{0}】\n {1}局/{2}", PlayerInfo.roomData.RoomCode.ToString("D6"),PlayerInfo.roomData.GameNum.ToString(), PlayerInfo.roomData.ShowOtherHandCardNum ? "显示玩家剩余手牌" : "不显示玩家剩余手牌");
-            WXSdkManager.Instance.ShareURL(share);
+            WXSdkManager.Instance.ShareURL(share, null);
         }
         else
         {
             string share = "我正在金币场中酣战！你也快来吧！";
-            WXSdkManager.Instance.ShareURL(share);
+            WXSdkManager.Instance.ShareURL(share, null);
         }
     }
 
@@ -384,7 +384,7 @@ public class RedThreeRoom : SceneBase
     private void DismissRoomResponse(Message message)
     {
         S2C_Response_Dismiss_Room msg = message as S2C_Response_Dismiss_Room;
-        switch (msg.Result)
+        switch ((Room_Dismiss_Result)msg.Result)
         {
             case Room_Dismiss_Result.Room_Dismiss_Result_Role_Not_Same:
             case Room_Dismiss_Result.Room_Dismiss_Result_Closed:
@@ -403,7 +403,7 @@ public class RedThreeRoom : SceneBase
     private void LeaveRoomResponse(Message message)
     {
         S2C_Response_Leave_Room msg = message as S2C_Response_Leave_Room;
-        switch (msg.Result)
+        switch ((Leave_Room_Result)msg.Result)
         {
             case Leave_Room_Result.Leave_Room_Result_Success:
                 GState = GameState.STATE_LEAVE_ROOM;
@@ -542,7 +542,7 @@ public class RedThreeRoom : SceneBase
         }
         QueryAssmbly.C2S_Re_In_Game(PlayerInfo.InRoomCode, (Message var) => {
             S2C_Response_Re_In_Game msg = var as S2C_Response_Re_In_Game;
-            switch (msg.Result)
+            switch ((Re_In_Game_Result)msg.Result)
             {
                 case Re_In_Game_Result.Re_In_Game_Result_Success:
 
@@ -563,7 +563,7 @@ public class RedThreeRoom : SceneBase
         QueryAssmbly.C2S_Re_In_Room(PlayerInfo.InRoomCode, (Message var) => 
         {
             S2C_Response_Re_In_Room msg = var as S2C_Response_Re_In_Room;
-            switch (msg.Result)
+            switch ((Re_In_Room_Result)msg.Result)
             {
                 case Re_In_Room_Result.Re_In_Room_Result_Success:
 
@@ -674,7 +674,7 @@ public class RedThreeRoom : SceneBase
     private void ReadyResult(Message msg)
     {
         S2C_Response_Game_Ready message = msg as S2C_Response_Game_Ready;
-        switch (message.Result)
+        switch ((Player_Ready_Result)message.Result)
         {
             case Player_Ready_Result.Player_Ready_Result_Success:
                 //处理准备成功后的相关显示
@@ -738,7 +738,7 @@ public class RedThreeRoom : SceneBase
     private void StartGameResponse(Message msg)
     {
         S2C_Response_Room_Game_Start message = msg as S2C_Response_Room_Game_Start;
-        switch (message.Result)
+        switch ((Start_Game_Result)message.Result)
         {
             case Start_Game_Result.Start_Game_Result_Success:
                 gameState = GameState.STATE_DEAL_CARD_INIT;
@@ -985,7 +985,7 @@ public class RedThreeRoom : SceneBase
     private void OnSurrenderResponse(Message msg)
     {
         S2C_Response_Surrender message = msg as S2C_Response_Surrender;
-        switch (message.Result)
+        switch ((Surrender_Result)message.Result)
         {
             case Surrender_Result.Surrender_Result_Success:
                 inGamePlayers[GetGamePosByRoleID(mySampleInfo.RoleID)].SetTimeDownActive(false);
@@ -996,7 +996,7 @@ public class RedThreeRoom : SceneBase
     private void ReraiseResponse(Message msg)
     {
         S2C_Response_Player_Reraise message = msg as S2C_Response_Player_Reraise;
-        switch (message.Result)
+        switch ((Reraise_Result)message.Result)
         {
             case Reraise_Result.Reraise_Result_Success:
                 ResetReraiseState();
@@ -1270,7 +1270,7 @@ public class RedThreeRoom : SceneBase
     private void OutCardResponse(Message msg)
     {
         S2C_Response_Play_Card message = msg as S2C_Response_Play_Card;
-        switch (message.Result)
+        switch ((PlayCard_Result)message.Result)
         {
             case PlayCard_Result.PlayCard_Result_Success:
                 ResetOutCardState();

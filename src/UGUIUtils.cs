@@ -348,6 +348,11 @@ public partial class UGUIUtils
         SceneManager.LoadScene(index);
     }
 
+    public static T Load<T>(string path) where T : UnityEngine.Object
+    {
+        return Resources.Load<T>(path);
+    }
+
     public static GameObject LoadPrefab(string path, Transform Parent = null)
     {
         var prefab = Load<GameObject>(path);

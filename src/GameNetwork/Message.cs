@@ -424,6 +424,13 @@ namespace GameNetwork
         Room_State_Max,
     };
 
+    public enum Room_Record_State
+    {
+        Room_Record_State_None = Room_State.Room_State_Created,
+        Room_Record_State_Gaming = Room_State.Room_State_Used,
+        Room_Record_State_Dismissed = Room_State.Room_State_Close,
+    };
+
     /// <summary>
     /// Normal login is 0, so an unset value reads as a normal login and not a reconnect.
     /// </summary>
