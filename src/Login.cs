@@ -97,8 +97,9 @@ public class LogIn : SceneBase
             normalLoginbtn.rectTransform.localScale = Vector3.zero;
             string dd = SystemInfo.deviceModel;
             Debug.Log("device  name  : "+ dd);
-            normalLoginbtn.gameObject.SetActive(false);
+            normalLoginbtn.gameObject.SetActive(true);
             seq.Append(wxloginbtn.rectTransform.DOScale(Vector3.one, 0.2f));
+            seq.Append(normalLoginbtn.rectTransform.DOScale(Vector3.one, 0.2f));
             canNotBackSelect = true;
         }
         else

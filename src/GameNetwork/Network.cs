@@ -744,6 +744,10 @@ public class StreamWriter
             {
                 writer.Write((uint)fi.GetValue(obj));
             }
+            else if (fi.FieldType == typeof(int))
+            {
+                writer.Write((int)fi.GetValue(obj));
+            }
             else if (fi.FieldType == typeof(byte))
             {
                 writer.Write((byte)fi.GetValue(obj));
