@@ -78,8 +78,8 @@ public class ChatPanel : PlaneBase
                         foreach (var chatTxt in dataType.Value)
                         {
                             var model = Instantiate(chatTextModel.gameObject, chatTextModel.transform.parent, false);
-                            model.GetComponentInChildren<Text>().text = chatTxt.Value.ChatStr;
                             model.SetActive(true);
+                            model.GetComponentInChildren<Text>().text = chatTxt.Value.ChatStr;
                             UGUIUtils.AddListenClick(model, ()=> { SendChatMsg(ChatType.Chat_Text, chatTxt.Value.ChatID, string.Empty, new byte[0]); });
                         }
                     }
