@@ -48,6 +48,12 @@ public class AuthenticationPanel : PlaneBase
 
     void OnSubmit()
     {
-
+        if (string.IsNullOrEmpty(realName.text) || string.IsNullOrEmpty(id.text))
+        {
+            MessageBox.ShowText("姓名或身份证号不能为空");
+            return;
+        }
+        confirmed.SetActive(true);
+        submit.SetActive(false);
     }
 }

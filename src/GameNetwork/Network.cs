@@ -377,7 +377,7 @@ namespace GameNetwork
             IPHostEntry host = null;
             try
             {
-                host = Dns.GetHostEntry("www.game-server.example");
+                host = Dns.GetHostEntry(remoteHostIPv4);
                 if(host.AddressList[0].ToString().Contains(":"))
                 {
                     tempAddrFamly = AddressFamily.InterNetworkV6;
