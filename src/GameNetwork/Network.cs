@@ -609,6 +609,7 @@ namespace GameNetwork
                     // Only one pending request per reply id is tracked; a second send before the
                     // reply overwrites the first callback.
                     waiForServerResponse[MsgID.Request_Response_Dic[(Msg_ID)msg.msgID]] = msg;
+                    WaitForMsgMask.Open();
                     this.responsCallbackHandler[MsgID.Request_Response_Dic[(Msg_ID)msg.msgID]] = reponse_callback;
                     UnityEngine.Debug.Log("Clien ----------------------Server" +
                                                 "  MSG ：" +  
