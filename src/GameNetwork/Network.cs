@@ -638,6 +638,7 @@ namespace GameNetwork
                 if (head_cort != null)
                 {
                     GenericHelp.StopCor(head_cort);
+                    head_cort = null;
                 }
                 if (clientSocket != null)
                 {
