@@ -287,7 +287,7 @@ public class RedThreeLogic
         foreach (var card1 in cards)
         {
             var w = CardRedThree.AllCards[card1].GetWeight(playerNum);
-            if (!CardRedThree.AllCards[card1].IsBigger(CardRedThree.AllCards[maxcardnum1], playerNum))
+            if (CardRedThree.AllCards[card1].IsBigger(CardRedThree.AllCards[maxcardnum1], playerNum))
             {
                 maxcardnum1 = card1;
             }
@@ -297,7 +297,7 @@ public class RedThreeLogic
         foreach (var card2 in cards2)
         {
             var w = CardRedThree.AllCards[card2].GetWeight(playerNum);
-            if (!CardRedThree.AllCards[card2].IsBigger(CardRedThree.AllCards[maxcardnum2], playerNum))
+            if (CardRedThree.AllCards[card2].IsBigger(CardRedThree.AllCards[maxcardnum2], playerNum))
             {
                 maxcardnum2 = card2;
             }
