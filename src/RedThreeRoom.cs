@@ -1460,7 +1460,7 @@ public class RedThreeRoom : SceneBase
             return;
         }
         PlayerInfo.roomData.CurGameNum++;
-        round.text = string.Format("局数 {0}/{1}", PlayerInfo.roomData.CurGameNum, PlayerInfo.roomData.GameNum);
+        round.text = string.Format("局数: {0}/{1}", PlayerInfo.roomData.CurGameNum, PlayerInfo.roomData.GameNum);
     }
 
     private void ShowRoomEndResult()

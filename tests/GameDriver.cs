@@ -107,6 +107,7 @@ static class Game
             }
             Assert.False(o.StartsWith("no ") || o.Contains("Exception"), line + ": " + o);
             output += o;
+            Runner.Tick();
         }
         return output;
     }

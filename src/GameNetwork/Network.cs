@@ -45,7 +45,7 @@ namespace GameNetwork
 
         /// <summary>
         /// Set true only once CheckNetWork has handled a successful connect, and cleared again on
-        /// failure or break.
+        /// failure, break or Close.
         /// </summary>
         public bool IsConnectDone { get { return isConnectDone; } }
         /// <summary>
@@ -656,6 +656,7 @@ namespace GameNetwork
                     clientSocket.Close();
                 }
                 clientSocket = null;
+                isConnectDone = false;
             }
         }
         /// <summary>
