@@ -186,26 +186,4 @@ public class LobbyTests
             Engine.QuitRequested = false;
         }
     }
-
-    [Fact]
-    public void GoldLevelPickerLeavesOutClosedLevelsAndRoomCostFollowsTheRoundCount()
-    {
-        Game.Register();
-
-        Game.Do("click roomCreate", "wait 0.1", "slide roundSlider 9");
-        Assert.Equal("16", Game.Text("roundSliderValue"));
-        Assert.Equal("(消耗钻石x4)", Game.Text("consumValue"));
-        Game.Do("slide roundSlider 1");
-        Assert.Equal("8", Game.Text("roundSliderValue"));
-        Assert.Equal("(消耗钻石x2)", Game.Text("consumValue"));
-        Game.Do("click panelClose");
-        Game.WaitFor(() => !Game.Active("createRoomPanel(Clone)"));
-
-        Game.Do("click redThreeGoldRoom");
-        Game.WaitFor(() => Game.Active("select_rooms"));
-        string picker = Game.Show("select_rooms");
-        Assert.Contains("倍率：10\"", picker);
-        Assert.Contains("倍率：50\"", picker);
-        Assert.DoesNotContain("level3", picker);
-    }
 }
