@@ -294,6 +294,7 @@ public class RedThreeRoom : SceneBase
 
     private void OnBack()
     {
+        OnDismissRoom();
     }
     private void OnChangeDeskSkin()
     {

@@ -69,7 +69,7 @@ public class RoomSessionTests
             Game.Do("click key" + c);
         }
         Game.WaitFor(() => Game.Show("seats").Contains("测试玩家"), 20);
-        Game.Do("click dismissRoom");
+        Game.Do("click back");
         Game.WaitForMessage("您确定要退出房间吗?");
         Game.Do("click sure");
         Game.WaitFor(() => (Game.Text("playerID") ?? "").StartsWith("游戏ID"));
