@@ -13,7 +13,7 @@ using UnityEngine;
         [FieldOrder(3)]
         private uint gift_num;
 
-        [FieldOrder(3)]
+        [FieldOrder(4)]
         private string activity_description;
 
         public uint ActivityType

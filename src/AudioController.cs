@@ -217,12 +217,14 @@ public class AudioController : MonoBehaviour {
         ase.clip = GetClip(path);
 
 
-        // Reads from the cache, so the second lookup does not load the clip again.
-        ase.PlayOneShot(GetClip(path));
+        // Play, unlike PlayOneShot, keeps to the loop flag.
+        ase.Play();
 
 
 
-        StartCoroutine(CheckAudioPlayState(ase, path));
+        // A looping source plays on, so it is not put back in the pool.
+        if (!loop)
+            StartCoroutine(CheckAudioPlayState(ase, path));
     }
 
     AudioClip GetClip(string path)
@@ -240,10 +242,11 @@ public class AudioController : MonoBehaviour {
 
     IEnumerator CheckAudioPlayState(AudioSource ase,string path)
     {
-        // A source whose clip failed to load is never put back in the pool.
+        // A source whose clip failed to load goes straight back to the pool.
         if (ase.clip == null)
         {
             Debug.Log("load clip  error  Paht :"+path);
+            canUsedAudioScCache.Add(ase);
             yield break;
         }
 

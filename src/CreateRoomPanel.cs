@@ -23,12 +23,13 @@ public class CreateRoomPanel : PlaneBase {
         if (!instance)
         {
             // On the first open the panel is created from the prefab and Awake sets instance.
-            // Later opens only reactivate the hidden object, which replays the PlaneBase open
-            // animation.
+            // Later opens register the room-info push again, which Close removed, and reactivate
+            // the hidden object, which replays the PlaneBase open animation.
             UGUIUtils.LoadPrefab(PrefabPath, parent);
         }
         else
         {
+            instance.AddRegistNotifyUpdateUICallback(GameNetwork.Msg_ID.S2C_SEND_ROOM_INFO_ID, instance.UpdateRoomData);
             instance.gameObject.SetActive(true);
         }
         return instance;
@@ -46,7 +47,7 @@ public class CreateRoomPanel : PlaneBase {
         UGUIUtils.AddListenClick(panelClose, Close);
 
         // The room-info push is what flags a room as created for someone else. Close unregisters
-        // it so a hidden panel no longer reacts.
+        // it so a hidden panel no longer reacts, and Open registers it again.
         AddRegistNotifyUpdateUICallback(GameNetwork.Msg_ID.S2C_SEND_ROOM_INFO_ID, UpdateRoomData);
 
         red3_setting = new Red3Setting(red3Setting);

@@ -84,9 +84,8 @@ public class DebugRobot : MonoBehaviour {
                 text = "发送加入房间请求";
                 yield return new WaitForSeconds(0.2f);
                 C2S_Request_Game_Ready room_ready = new C2S_Request_Game_Ready();
-                // Always readies in the local player's room, even when roomCode named a different
-                // one.
-                room_ready.RoomCode = PlayerInfo.roomData.RoomCode;
+                // Readies in the room it joined.
+                room_ready.RoomCode = join_room.RoomCode;
                 DebugNetWork.Instance.SendMessage(room_ready, sockets[0]);
                 text = "发送准备请求";
                 yield return new WaitForSeconds(0.2f);

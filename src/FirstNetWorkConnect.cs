@@ -19,18 +19,22 @@ public class FirstNetWorkConnect : MonoBehaviour {
 
     private void Awake()
     {
-        // Only the first instance is kept across scenes, but the static reference always points to
-        // the newest one.
+        // Only the first instance is kept across scenes; a later one is destroyed before it starts
+        // anything.
         if (first_network_connect == null)
         {
             DontDestroyOnLoad(this.gameObject);
+        }
+        else
+        {
+            Destroy(this.gameObject);
+            return;
         }
         first_network_connect = this;
         Application.targetFrameRate = -1;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         PlayerInfo.playerInfo.Init();
         StartCoroutine( RootData.rootData.LoadByteFile());
-        // Each Awake starts another message pump on the shared Network.
         StartCoroutine(GameNetwork.Network.Instance.HandlerMessage());        
     }
 

@@ -64,19 +64,19 @@ public class MessageBox : MonoBehaviour {
 
     void OnSure()
     {
-        if (sureCallback != null)
-            sureCallback();
-        // The callback runs before closing, so a callback that opens a new box has it hidden
-        // straight away by this Close.
+        // The box closes before the callback runs, so a callback may open a new box.
+        System.Action callback = sureCallback;
         Close(MessageBox.MessageType.MessageBox);
+        if (callback != null)
+            callback();
     }
 
     void OnCancel()
     {
-        if (cancelCallback != null)
-            cancelCallback();
-
+        System.Action callback = cancelCallback;
         Close(MessageBox.MessageType.MessageBox);
+        if (callback != null)
+            callback();
     }
 
 

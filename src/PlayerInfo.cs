@@ -371,13 +371,13 @@ public class PlayerInfo
         }
 
         /// <summary>
-        /// Throws on an empty seat, since this check does not skip nulls as the notify handlers do.
+        /// Skips empty seats, as the notify handlers do.
         /// </summary>
         public Room_Player_Info GetPlayerInfoByRoleID(uint role_id)
         {
             foreach(var playerInfo  in roomPlayerInfo)
             {
-                if(playerInfo.RoleID==role_id)
+                if(playerInfo!=null&&playerInfo.RoleID==role_id)
                 {
                     return playerInfo;
                 }
@@ -530,9 +530,9 @@ public class PlayerInfo
                 {
                     if (resultInfo.RoleID == roomInfo.RoleID)
                     {
-                        // MoneyChange is cast to uint and the addition wraps. A loss of 30 on 100
-                        // adds 4294967266 and comes back to 70.
-                        roomInfo.Money +=(uint)resultInfo.MoneyChange;
+                        // MoneyChange is signed and the sum stops at 0: a loss of 30 on 100 gives
+                        // 70, and a loss of 130 on 100 gives 0.
+                        roomInfo.Money =(uint)System.Math.Max(0, (long)roomInfo.Money + resultInfo.MoneyChange);
 
                         // The Rate fee comes off afterward and stops at 0: 70 with Rate 10 gives
                         // 60, and 5 with Rate 10 gives 0.

@@ -109,8 +109,7 @@ public class QueryAssmbly
 	{
 		C2S_Request_Player_Reraise value = new C2S_Request_Player_Reraise();
 		ReraiseInfoWithRoleID info     = new ReraiseInfoWithRoleID();
-		// ReraiseNum is always sent as 0; the reraise_num argument is not read.
-		info.ReraiseNum                = 0;
+		info.ReraiseNum                = reraise_num;
 		info.ReraiseCards              = reraise_cards;
 		info.RoleID                    = PlayerInfo.RoleID;
 		value.RoomCode                 = room_code;

@@ -1536,7 +1536,7 @@ public class RedThreeRoom : SceneBase
     {
         for (int i = 0; i < inGamePlayers.Length; i++)
         {
-            if (inGamePlayers[i].RoleID == role_id)
+            if (inGamePlayers[i] != null && inGamePlayers[i].RoleID == role_id)
             {
                 return (byte)i;
             }

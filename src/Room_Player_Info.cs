@@ -4,17 +4,13 @@
 /// </summary>
 public class Room_Player_Info
 {
-            [FieldOrder(10)]
+            [FieldOrder(9)]
         private uint roleID;
         
-	[FieldOrder(11)]
+	[FieldOrder(10)]
         private string nickName;
         
-	/// <summary>
-	/// Fields with equal FieldOrder values are not ordered against each other by the sort, so their
-	/// relative wire position rests on the field list reflection returns.
-	/// </summary>
-	[FieldOrder(12)]
+	[FieldOrder(11)]
         private string headURL;
         
 	[FieldOrder(12)]

@@ -122,6 +122,7 @@ public partial class UGUIUtils
         RenderTexture.active = null;
         UnityEngine.Object.Destroy(mRender);
         byte[] bytes = mTexture.EncodeToJPG();
+        UnityEngine.Object.Destroy(mTexture);
         if (callback != null)
         {
             callback(bytes);
@@ -201,7 +202,9 @@ public partial class UGUIUtils
             // is returned but not cached, so the next call tries the download again.
             if (string.IsNullOrEmpty(www.error))
             {
-                sp = Sprite.Create(www.texture, new Rect(0f, 0f, www.texture.width, www.texture.height), Vector2.one * 0.5f);
+                // Each read of www.texture makes a new texture, so it is read once.
+                Texture2D texture = www.texture;
+                sp = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.one * 0.5f);
                 SpriteCachDic[path] = sp;
                 FileStream file = new FileStream(path, FileMode.Create);
                 file.Write(www.bytes, 0, www.bytes.Length);
@@ -212,6 +215,7 @@ public partial class UGUIUtils
             {
                 sp = Load<Sprite>("Image/Common/PlayerIcon/" + (gender == 1 ? "n" : "v"));
             }
+            www.Dispose();
             if (callback != null)
             {
                 callback(sp);

@@ -71,7 +71,9 @@ public class WXSdkManager
     public void Logout()
     {
         PlatformHelper.Logout();
-        // Clears all four saved login keys before the login scene loads.
+        // Clears the token held in memory and all four saved login keys before the login scene
+        // loads, so the next WXLogin cannot sign the previous user back in.
+        curAccessToken = null;
         PlayerPrefs.DeleteKey(PlayerUUID);
         PlayerPrefs.DeleteKey(RefreshTokenKey);
         PlayerPrefs.DeleteKey(TokenKey);

@@ -89,7 +89,7 @@ public class RoomInfoPanel : PlaneBase
     {
       MyCreateRoomInfo info = null;
       // Reuses an existing row when there is one, otherwise clones the hidden template; rows left
-      // over from a longer list stay hidden.
+      // over from a longer list are hidden below.
       if (createList.Count > i)
       {
         info = createList[i];
@@ -106,6 +106,10 @@ public class RoomInfoPanel : PlaneBase
       i++;
       // Fills one row per frame.
       yield return null;
+    }
+    for (; i < createList.Count; i++)
+    {
+      createList[i].SetActive(false);
     }
 
     // Only one refresh loop runs; each reply restarts the 60 second wait.

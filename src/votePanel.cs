@@ -224,7 +224,7 @@ public class VotePanel : PlaneBase
           return "<color=red>拒绝</color>";
         default:
           // Unknown states display as still voting.
-          return "<color=>投票中</color>";
+          return "<color=orange>投票中</color>";
       }
     }
   }

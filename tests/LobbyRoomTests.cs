@@ -54,7 +54,7 @@ public class LobbyRoomTests
         {
             Game.Server.StartDiamonds = 10;
         }
-        Game.Do("click roomCreate");
+        Game.Do("click roomCreate", "click panelClose", "wait 0.5", "click roomCreate");
         Game.WaitFor(() => Game.Text("myDiamond") == "我拥有的钻石数:  3");
         Game.Do("slide roundSlider 1", "toggle replaceCreateRoom on");
         Assert.Equal("(消耗钻石x2)", Game.Text("consumValue"));
@@ -176,6 +176,22 @@ public class LobbyRoomTests
 
         Game.Do("click redThreeGoldRoom", "click quickStart");
         Game.WaitFor(() => Game.Text("roomCode") == "倍率: 10", 20);
+
+        uint startGold = Game.Server.StartGold;
+        Game.Server.StartGold = 0;
+        try
+        {
+            Game.FillWithRobots();
+        }
+        finally
+        {
+            Game.Server.StartGold = startGold;
+        }
+        Game.Do("click prepareState");
+        Game.PlayRound();
+        Game.Do("click resultCoutinue");
+        Game.WaitFor(() => !Game.Active("gameResult(Clone)"));
+        Assert.DoesNotMatch("score text=\"\\d{10}\"", Game.Show("seats"));
     }
 
     [Fact]

@@ -133,6 +133,9 @@ public class LobbyTests
         Game.WaitFor(() => Game.Active("wxloginbtn"));
         Assert.Equal("", PlayerPrefs.GetString("@MyToken@"));
         Assert.Equal("", PlayerPrefs.GetString("@MyUUID@"));
+        Game.Do("click wxloginbtn");
+        Game.WaitFor(() => (Game.Text("playerID") ?? "").StartsWith("游戏ID"), 20);
+        Assert.NotEqual("", PlayerPrefs.GetString("@MyToken@"));
 
         Game.AtLogin();
         RegisterFromLogin();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using GameNetwork;
@@ -26,6 +27,26 @@ public class RoomSessionTests
         Game.WaitFor(() => !Game.Active("chatPanel(Clone)"));
         Game.Do("click chat", "click faces/chatImageModel(Clone)");
         Game.WaitFor(() => Game.Active("myInfo/chatImg"));
+
+        uint code = PlayerInfo.roomData.RoomCode;
+        Socket first = OnlinePlayer(new C2S_Request_Join_Room { RoomCode = code });
+        Socket second = OnlinePlayer(new C2S_Request_Join_Room { RoomCode = code });
+        Game.WaitFor(() => Game.Active("pos2/playerInfoBG"));
+        DebugNetWork.Instance.SendMessage(new C2S_Request_Leave_Room { RoomCode = code }, first);
+        Game.WaitFor(() => !Game.Active("pos1/playerInfoBG"));
+        uint secondID = PlayerInfo.roomData.GetPlayerInfoByPos(2).RoleID;
+        Assert.Equal("对手", PlayerInfo.roomData.GetPlayerInfoByRoleID(secondID).NickName);
+        DebugNetWork.Instance.SendMessage(new C2S_Request_Chat { RoomCode = code, ChatType = (byte)ChatType.Chat_Edit_Text, TextContent = "你好" }, second);
+        Game.WaitFor(() => Game.Text("pos2/chatBubble/chatText") == "你好");
+
+        // Sends on a socket the server has closed fail without bringing the game down.
+        Assert.True(Game.Server.Drop(secondID));
+        for (int i = 0; i < 3; i++)
+        {
+            Player.Runner.Wait(0.2f);
+            DebugNetWork.Instance.SendMessage(new C2S_Request_Chat { RoomCode = code, ChatType = (byte)ChatType.Chat_Edit_Text, TextContent = "你好" }, second);
+        }
+        first.Close();
     }
 
     [Fact]
@@ -176,6 +197,19 @@ public class RoomSessionTests
         Game.WaitFor(() => Regex.Matches(Game.Show("fivePlayerPos(Clone)"), "^#\\d+ +(ready|offline)$", RegexOptions.Multiline).Count == 8, 30);
         Assert.Equal(4, Regex.Matches(Game.Show("fivePlayerPos(Clone)"), "测试机器人").Count);
         Assert.True(Game.Active("prepareState"));
+
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            DebugNetWork.Instance.NewSocket("127.0.0.2", 7233);
+            Game.WaitFor(() => log.ToString().Contains("debug socket connect error"), 5);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
     }
 
     static Socket OnlinePlayer(params Message[] requests)

@@ -49,6 +49,15 @@ namespace GameNetwork
         public void ServerConnected(IAsyncResult ar)
         {
             Socket m_Socket = ar.AsyncState as Socket;
+            // EndConnect finishes the connect; a refused or unreachable server is reported here.
+            try
+            {
+                m_Socket.EndConnect(ar);
+            }
+            catch (SocketException e)
+            {
+                Logger.Instance.LogError("debug socket connect error : " + e.Message);
+            }
         }
 
         //发送socket信息
@@ -76,9 +85,16 @@ namespace GameNetwork
         void SendToServer(IAsyncResult ar)
         {
             Socket m_Socket = ar.AsyncState as Socket;
-            // EndSend must be called to finish the async send; it rethrows any send error here on
-            // a thread-pool thread.
-            int length = m_Socket.EndSend(ar);
+            // EndSend must be called to finish the async send; it rethrows any send error, which is
+            // caught and logged here.
+            try
+            {
+                int length = m_Socket.EndSend(ar);
+            }
+            catch (SocketException e)
+            {
+                Logger.Instance.LogError("debug socket send error : " + e.Message);
+            }
         }
         
         //关闭socket

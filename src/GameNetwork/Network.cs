@@ -772,9 +772,9 @@ public class StreamWriter
                     writer.Write((uint)len);
                     foreach (var item in (fi.GetValue(obj) as System.Collections.IEnumerable))
                     {
-                        // Class items recurse, and value items go through SetValue with the same
-                        // encodings as fields.
-                        if (item.GetType().IsClass)
+                        // Class items recurse, and string and value items go through SetValue
+                        // with the same encodings as fields.
+                        if (item.GetType().IsClass && item.GetType() != typeof(string))
                         {
                             WriteToStream(writer, item.GetType(), item);
                         }

@@ -118,6 +118,11 @@ namespace UnityEngine
             get { return data ?? new byte[0]; }
         }
 
+        public void Dispose()
+        {
+            data = null;
+        }
+
         public Texture2D texture
         {
             get
