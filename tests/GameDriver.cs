@@ -50,6 +50,21 @@ static class Game
         return account;
     }
 
+    /// <summary>Runs the steps with new roles starting with this much gold, then puts the server's start gold back.</summary>
+    public static void WithStartGold(uint gold, Action steps)
+    {
+        uint saved = Server.StartGold;
+        Server.StartGold = gold;
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Server.StartGold = saved;
+        }
+    }
+
     /// <summary>Creates a score room from the lobby (first round count) and waits for the room screen.</summary>
     public static void CreateRoom()
     {

@@ -177,16 +177,7 @@ public class LobbyRoomTests
         Game.Do("click redThreeGoldRoom", "click quickStart");
         Game.WaitFor(() => Game.Text("roomCode") == "倍率: 10", 20);
 
-        uint startGold = Game.Server.StartGold;
-        Game.Server.StartGold = 0;
-        try
-        {
-            Game.FillWithRobots();
-        }
-        finally
-        {
-            Game.Server.StartGold = startGold;
-        }
+        Game.WithStartGold(0, Game.FillWithRobots);
         Game.Do("click prepareState");
         Game.PlayRound();
         Game.Do("click resultCoutinue");

@@ -36,7 +36,8 @@ public class RoomSessionTests
         Game.WaitFor(() => !Game.Active("pos1/playerInfoBG"));
         uint secondID = PlayerInfo.roomData.GetPlayerInfoByPos(2).RoleID;
         Assert.Equal("对手", PlayerInfo.roomData.GetPlayerInfoByRoleID(secondID).NickName);
-        DebugNetWork.Instance.SendMessage(new C2S_Request_Chat { RoomCode = code, ChatType = (byte)ChatType.Chat_Edit_Text, TextContent = "你好" }, second);
+        C2S_Request_Chat hello = new C2S_Request_Chat { RoomCode = code, ChatType = (byte)ChatType.Chat_Edit_Text, TextContent = "你好" };
+        DebugNetWork.Instance.SendMessage(hello, second);
         Game.WaitFor(() => Game.Text("pos2/chatBubble/chatText") == "你好");
 
         // Sends on a socket the server has closed fail without bringing the game down.
@@ -44,7 +45,7 @@ public class RoomSessionTests
         for (int i = 0; i < 3; i++)
         {
             Player.Runner.Wait(0.2f);
-            DebugNetWork.Instance.SendMessage(new C2S_Request_Chat { RoomCode = code, ChatType = (byte)ChatType.Chat_Edit_Text, TextContent = "你好" }, second);
+            DebugNetWork.Instance.SendMessage(hello, second);
         }
         first.Close();
     }
@@ -143,16 +144,7 @@ public class RoomSessionTests
     [Fact]
     public void LeavingAGoldRoomDuringTheGameIsRefused()
     {
-        uint gold = Game.Server.StartGold;
-        Game.Server.StartGold = 6000;
-        try
-        {
-            Game.Register();
-        }
-        finally
-        {
-            Game.Server.StartGold = gold;
-        }
+        Game.WithStartGold(6000, () => Game.Register());
         Game.Do("click redThreeGoldRoom", "click select_rooms/level2", "click prepareState", "call debugRobot StartSocket");
         Game.WaitFor(() => Game.Active("hand/cardModel(Clone)"), 30);
         Assert.Equal("倍率: 50", Game.Text("roomCode"));

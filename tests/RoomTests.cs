@@ -195,10 +195,7 @@ public class RoomTests
     public void InAGoldRoomPlaysAreCheckedTipsCyclePassWorksAndAfterTheTimeLimitTheGamePlaysForMe()
     {
         Game.AtLogin();
-        uint startGold = Game.Server.StartGold;
-        Game.Server.StartGold = 6000;
-        Game.Register();
-        Game.Server.StartGold = startGold;
+        Game.WithStartGold(6000, () => Game.Register());
         Game.Do("click redThreeGoldRoom", "click select_rooms/level2");
         Game.WaitFor(() => Game.Text("roomCode") == "倍率: 50", 20);
         SerializingData serverData = (SerializingData)typeof(GameServer.Server).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Server);
