@@ -2,12 +2,11 @@ using System.Collections.Generic;
 using GameNetwork;
 using ProtoBuf;
 using System;
-using NetWorkType = System.UInt16;
 
 #region MessageHandle
 
 /// <summary>
-/// Static builders for client-to-server requests; each fills one protobuf message and hands it to
+/// Static builders for client-to-server requests; each fills one request message and hands it to
 /// Network.Instance.SendMessage with the optional reply callback.
 /// </summary>
 public class QueryAssmbly
@@ -15,8 +14,8 @@ public class QueryAssmbly
 	public static void C2S_Login(GameNetwork.Login_Type type, string password, string UUID, string site, GameNetwork.ReceiveMessageHandler callback = null)
 	{
 		C2S_Request_Login value = new C2S_Request_Login();
-		// The login type enum is narrowed to the UInt16 wire field through the NetWorkType alias.
-		value.RequestInfoBit   = (NetWorkType)type;
+		// The login type enum is narrowed to the ushort wire field.
+		value.RequestInfoBit   = (ushort)type;
 		value.Site             = site;
 		value.ClientVersion    = RootData.Ver;
 		value.Password         = password;
