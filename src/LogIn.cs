@@ -78,10 +78,10 @@ public class LogIn : SceneBase
         AddRegistNotifyUpdateUICallback(Msg_ID.S2C_RESPONSE_ROLE_LAST_ID, RealLogin);
         if (!FirstNetWorkConnect.Instance)
         {
-            GameObject firstNetWork = new GameObject("FirstNetWorkConnect", typeof(FirstNetWorkConnect));
-            GameObject audioController = new GameObject("AudioController", typeof(AudioController));
-            GameObject genericHelp = new GameObject("GenericHelp", typeof(GenericHelp));
-            GameObject systemNotify = new GameObject("SystemNotify", typeof(SystemNotify));
+            new GameObject("FirstNetWorkConnect", typeof(FirstNetWorkConnect));
+            new GameObject("AudioController", typeof(AudioController));
+            new GameObject("GenericHelp", typeof(GenericHelp));
+            new GameObject("SystemNotify", typeof(SystemNotify));
         }
         FirstNetWorkConnect.Instance.StartCheckNetwork(true);
         StartCoroutine(WaitforNetWorkConnect());
@@ -95,8 +95,7 @@ public class LogIn : SceneBase
         {
             wxloginbtn.rectTransform.localScale = Vector3.zero;
             normalLoginbtn.rectTransform.localScale = Vector3.zero;
-            string dd = SystemInfo.deviceModel;
-            Debug.Log("device  name  : "+ dd);
+            Debug.Log("device  name  : "+ SystemInfo.deviceModel);
             normalLoginbtn.gameObject.SetActive(true);
             seq.Append(wxloginbtn.rectTransform.DOScale(Vector3.one, 0.2f));
             seq.Append(normalLoginbtn.rectTransform.DOScale(Vector3.one, 0.2f));

@@ -164,7 +164,6 @@ public class Main : SceneBase
 
     void AddNotifiction(Message msg)
     {
-        var var = msg as S2C_Announcement;
     }
 
     /// <summary>

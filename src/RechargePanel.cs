@@ -146,7 +146,7 @@ public class RechargePanel : PlaneBase
 
             foreach (Payment item in infos)
             {
-                GameObject gameObj = GameObject.Instantiate(rechargeModel, rechargeModel.transform.parent, false) as GameObject;
+                GameObject gameObj = GameObject.Instantiate(rechargeModel, rechargeModel.transform.parent, false);
                 gameObj.SetActive(true);
                 ProductInfo product = new ProductInfo(gameObj);
                 product.Refresh(item);

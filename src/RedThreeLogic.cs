@@ -286,7 +286,6 @@ public class RedThreeLogic
         ///比较cards中牌的大小，比较规则是，找到所有牌中最大的牌，按单张的比较规则
         foreach (var card1 in cards)
         {
-            var w = CardRedThree.AllCards[card1].GetWeight(playerNum);
             if (CardRedThree.AllCards[card1].IsBigger(CardRedThree.AllCards[maxcardnum1], playerNum))
             {
                 maxcardnum1 = card1;
@@ -296,7 +295,6 @@ public class RedThreeLogic
         ///比较cards2中牌的大小，比较规则是，找到所有牌中最大的牌，按单张的比较规则
         foreach (var card2 in cards2)
         {
-            var w = CardRedThree.AllCards[card2].GetWeight(playerNum);
             if (CardRedThree.AllCards[card2].IsBigger(CardRedThree.AllCards[maxcardnum2], playerNum))
             {
                 maxcardnum2 = card2;

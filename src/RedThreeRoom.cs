@@ -233,7 +233,7 @@ public class RedThreeRoom : SceneBase
             curRoomPlayerPos = UGUIUtils.SortByGamePos(PlayerInfo.roomData.MyGamePosition, curRoomPlayerPos);
         }
 
-        inGamePlayers = new PlayerSampleInfo[(int)PlayerInfo.roomData.PlayerNum];
+        inGamePlayers = new PlayerSampleInfo[PlayerInfo.roomData.PlayerNum];
         RefreshPlayer(PlayerInfo.roomData.GetCurAllPlayer());
     }
 
@@ -246,14 +246,14 @@ public class RedThreeRoom : SceneBase
                 if (inGamePlayers[player.GamePosition] == null)
                 {
                     AudioController.PlaySound(AudioClipPathManager.PUserEnter);
-                    inGamePlayers[player.GamePosition] = new PlayerSampleInfo(curRoomPlayerPos[(int)player.GamePosition], this.transform);
+                    inGamePlayers[player.GamePosition] = new PlayerSampleInfo(curRoomPlayerPos[player.GamePosition], this.transform);
                     inGamePlayers[player.GamePosition].Refresh(player);
                 }
                 inGamePlayers[player.GamePosition].Refresh(player);
 
             }
         }
-        mySampleInfo = inGamePlayers[(int)PlayerInfo.roomData.MyGamePosition];
+        mySampleInfo = inGamePlayers[PlayerInfo.roomData.MyGamePosition];
         //处理准备状态的显示
         prepareState.SetActive(!mySampleInfo.IsReady);
         alreadyPrepare.SetActive(mySampleInfo.IsReady);
@@ -644,7 +644,7 @@ public class RedThreeRoom : SceneBase
             {
                 if (var.RemainCardNum <= 0)
                 {
-                    WithOutHandCardNotify(var.RoleID, (int)var.WinRanking);
+                    WithOutHandCardNotify(var.RoleID, var.WinRanking);
                 }
             });
 
@@ -1085,7 +1085,7 @@ public class RedThreeRoom : SceneBase
         int posShow = (int)curOperaterGamePos - 1;
         if (posShow < 0)
         {
-            posShow = (int)4;
+            posShow = 4;
         }
         while (posShow != lastOutCardPos)
         {
@@ -1400,7 +1400,7 @@ public class RedThreeRoom : SceneBase
     private void WithOutHandCardNotify(Message msg)
     {
         S2C_Notify_Player_Without_Hand_Card message = msg as S2C_Notify_Player_Without_Hand_Card;
-        WithOutHandCardNotify(message.RoleID, (int)message.Ranking);
+        WithOutHandCardNotify(message.RoleID, message.Ranking);
     }
 
     private void WithOutHandCardNotify(uint RoleID,int Ranking)
@@ -1871,7 +1871,7 @@ public class RedThreeRoom : SceneBase
 
         private IEnumerator ShowTimeDown(System.Action callback, bool inOutCard)
         {
-            GeneralData data = RootData.GeneralDataDic[(Game_Type)(int)PlayerInfo.roomData.GameType];
+            GeneralData data = RootData.GeneralDataDic[(Game_Type)PlayerInfo.roomData.GameType];
             float time = 0;
             if (remainTime >= 0)
             {

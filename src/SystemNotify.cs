@@ -21,7 +21,6 @@ public class SystemNotify : MonoBehaviour
 
     private void SystemClose(Message msg)
     {
-        System_Close_Link serverRes = msg as System_Close_Link;
         UGUIUtils.LoadScene(Scene.SCENE_LOGIN);
     }
 

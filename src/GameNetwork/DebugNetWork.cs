@@ -89,7 +89,7 @@ namespace GameNetwork
             // caught and logged here.
             try
             {
-                int length = m_Socket.EndSend(ar);
+                m_Socket.EndSend(ar);
             }
             catch (SocketException e)
             {

@@ -253,17 +253,14 @@ namespace GameNetwork
                         if (responsCallbackHandler.TryGetValue((Msg_ID)msg.msgID, out tmp))
                         {
                             tmp(msg);
-                            tmp = null;
                         }
                         if (serverInitiativeNotifyDataCallback.TryGetValue((Msg_ID)msg.msgID, out tmp))
                         {
                             tmp(msg);
-                            tmp = null;
                         }
                         if (serverInitiativeNotifyUICallback.TryGetValue((Msg_ID)msg.msgID, out tmp))
                         {
                             tmp(msg);
-                            tmp = null;
                         }
                     }
                 }
@@ -387,7 +384,7 @@ namespace GameNetwork
                     tempAddrFamly = AddressFamily.InterNetwork;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 this.connectState = NetWorkConnectState.STATE_CONNECT_FAIL;
                 return;
@@ -398,7 +395,7 @@ namespace GameNetwork
             IPEndPoint remoteEndPoint = new IPEndPoint(host.AddressList[0], remotePort);
             // Completion arrives on a thread-pool thread in ServerConnected, not on the main
             // thread.
-            IAsyncResult result = clientSocket.BeginConnect(remoteEndPoint, new AsyncCallback(ServerConnected), clientSocket);
+            clientSocket.BeginConnect(remoteEndPoint, new AsyncCallback(ServerConnected), clientSocket);
         }
 
         public string GetIp()
@@ -620,13 +617,13 @@ namespace GameNetwork
                     Logger.Instance.LogDebug("regist response fail : " + msg.msgID);
                 }
             }
-            IAsyncResult ret = clientSocket.BeginSend(tempMs.ToArray(), 0, tempMs.ToArray().Length, SocketFlags.None, new AsyncCallback(SendToServer), clientSocket);
+            clientSocket.BeginSend(tempMs.ToArray(), 0, tempMs.ToArray().Length, SocketFlags.None, new AsyncCallback(SendToServer), clientSocket);
         }
 
         private void SendToServer(IAsyncResult ar)
         {
             Socket socket = ar.AsyncState as Socket;
-            int len = socket.EndSend(ar);
+            socket.EndSend(ar);
         }
         /// <summary>
         /// 关闭套接字
