@@ -82,12 +82,12 @@ public class GameResult : PlaneBase
         {
             foreach (byte item in result.RemainHandCars)
             {
-                GameObject no = GameObject.Instantiate(remainHandCardModel.gameObject, remainHandCardModel.transform.parent, false);
-                no.gameObject.SetActive(true);
+                GameObject cardObj = GameObject.Instantiate(remainHandCardModel.gameObject, remainHandCardModel.transform.parent, false);
+                cardObj.SetActive(true);
 
                 // Each remaining card byte is used directly as the sprite file name.
-                no.GetComponent<Image>().sprite = UGUIUtils.Load<Sprite>("Image/Play/Common/Card/" + item);
-                remainCards.Add(no);
+                cardObj.GetComponent<Image>().sprite = UGUIUtils.Load<Sprite>("Image/Play/Common/Card/" + item);
+                remainCards.Add(cardObj);
             }
         }
     }

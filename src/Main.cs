@@ -235,8 +235,8 @@ public class Main : SceneBase
         if (msg == null)
             return;
 
-        var var = msg as S2C_Refresh_Single_Role_Data;
-        switch ((Single_Role_Data_Type)var.DataType)
+        var data = msg as S2C_Refresh_Single_Role_Data;
+        switch ((Single_Role_Data_Type)data.DataType)
         {
             case Single_Role_Data_Type.Single_Type_Money:
                 {

@@ -22,7 +22,7 @@ public class RecoderPanel : PlaneBase
   int frequency = 8000;
   float maxTime = 20f;
   private string deviceName = string.Empty;
-  string talkingSpritePathForMart = "Image/Common/Chat/talking_{0}";
+  string talkingSpritePathFormat = "Image/Common/Chat/talking_{0}";
 
   /// <summary>
   /// Loads the panel once and reuses it; the callback replaces any earlier one and runs just before
@@ -115,7 +115,7 @@ public class RecoderPanel : PlaneBase
   {
     recoderTime.text = recoder_time;
     timeLine.value =   remain_time;
-    volume.sprite = UGUIUtils.Load<Sprite>(string.Format(talkingSpritePathForMart, index));
+    volume.sprite = UGUIUtils.Load<Sprite>(string.Format(talkingSpritePathFormat, index));
   }
   private void OnStopRecoder()
   {
@@ -182,16 +182,16 @@ public class RecoderPanel : PlaneBase
 
   private Coroutine checkTimeCor;
   /// <summary>
-  /// maxTime is true when the clip filled up and the coroutine ended by itself; false on a manual
-  /// stop, which also stops the coroutine.
+  /// reachedMaxTime is true when the clip filled up and the coroutine ended by itself; false on a
+  /// manual stop, which also stops the coroutine.
   /// </summary>
-  private void _StopRecord(bool maxTime)
+  private void _StopRecord(bool reachedMaxTime)
   {
     Close();
     AudioController.SetPauseBGM(false);
     recoderBg.SetActive(false);
 
-    if (!maxTime)
+    if (!reachedMaxTime)
     {
       StopCoroutine(checkTimeCor);
       // A manual stop after the clip already ended sends nothing, since the coroutine path handled
@@ -204,9 +204,9 @@ public class RecoderPanel : PlaneBase
 
     audio.Stop();
     // A full clip uses all samples; a manual stop uses only the samples written so far.
-    int avilaTime = maxTime ? audio.clip.samples : Microphone.GetPosition(deviceName);
+    int sampleCount = reachedMaxTime ? audio.clip.samples : Microphone.GetPosition(deviceName);
     Microphone.End(null);
-    byte[] data = GetClipData(avilaTime);
+    byte[] data = GetClipData(sampleCount);
     if (data == null || data.Length <= 0)
     {
       return;
@@ -222,12 +222,12 @@ public class RecoderPanel : PlaneBase
     byte[] audioData = new byte[0];
     // Compression runs on a background thread; the coroutine polls until audioData is replaced by
     // the non-empty result.
-    Thread receiveThread = new Thread(delegate (object var)
+    Thread compressThread = new Thread(delegate (object var)
     {
       audioData = CodeCompress.Compress((byte[])var);
     });
-    receiveThread.IsBackground = true;
-    receiveThread.Start(btdata);
+    compressThread.IsBackground = true;
+    compressThread.Start(btdata);
 
     // 等待音频压缩完成
     while (audioData.Length <= 0)

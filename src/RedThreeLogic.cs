@@ -36,12 +36,11 @@ public class RedThreeLogic
     {
         if (cards.Count>0)
         {
-            var cardid1 = cards[0];
-            var cardnum1 = CardRedThree.AllCards[cardid1].CardNum;
+            var firstCardNum = CardRedThree.AllCards[cards[0]].CardNum;
             foreach(var card in cards)
             {
-                var sholdnum = CardRedThree.AllCards[card].CardNum;
-                if (sholdnum!=cardnum1)
+                var cardNum = CardRedThree.AllCards[card].CardNum;
+                if (cardNum!=firstCardNum)
                 {
                     return false;
                 }
@@ -234,13 +233,13 @@ public class RedThreeLogic
         // An empty raise always fails, and a hand holding id 8 must raise with it.
         if (rerasiseCards.Count>0)
         {
-            //是否有黑杨
-            byte blackThreeCardId = cards.Find(var => var == 8);
-            if (blackThreeCardId == 8)
+            //是否有红桃三
+            byte heartThreeCardId = cards.Find(var => var == 8);
+            if (heartThreeCardId == 8)
             {
-                //加注的牌是否黑桃
-                byte id = rerasiseCards.Find(var => var == blackThreeCardId);
-                return id == blackThreeCardId;
+                //加注的牌中是否有红桃三
+                byte id = rerasiseCards.Find(var => var == heartThreeCardId);
+                return id == heartThreeCardId;
             }
             return true;
         }
@@ -248,18 +247,18 @@ public class RedThreeLogic
     }
 
     /// <summary>
-    /// 方块三是否可以出牌
+    /// 红桃五是否可以出牌
     /// </summary>
     public static bool CanFirstOutCard(List<byte> cards, List<byte> outCards) {
         if (outCards.Count>0)
         {
             // The same test with id 16: a hand holding it may only play sets that include it.
-            byte diamond = cards.Find(var => var == 16);
-            if (diamond == 16)
+            byte heartFive = cards.Find(var => var == 16);
+            if (heartFive == 16)
             {
-                //出的牌中是否有方块三
-                byte id = outCards.Find(var => var == diamond);
-                if (id == diamond)
+                //出的牌中是否有红桃五
+                byte id = outCards.Find(var => var == heartFive);
+                if (id == heartFive)
                 {
                     return true;
                 }
@@ -282,26 +281,26 @@ public class RedThreeLogic
 
         // Both lists must be non-empty. One card per side is picked through IsBigger, and the
         // result is IsBigger of the two picks, so ties follow IsBigger.
-        byte maxcardnum1 = cards[0];
+        byte maxCard1 = cards[0];
         ///比较cards中牌的大小，比较规则是，找到所有牌中最大的牌，按单张的比较规则
         foreach (var card1 in cards)
         {
-            if (CardRedThree.AllCards[card1].IsBigger(CardRedThree.AllCards[maxcardnum1], playerNum))
+            if (CardRedThree.AllCards[card1].IsBigger(CardRedThree.AllCards[maxCard1], playerNum))
             {
-                maxcardnum1 = card1;
+                maxCard1 = card1;
             }
         }
-        byte maxcardnum2 = cards2[0];
+        byte maxCard2 = cards2[0];
         ///比较cards2中牌的大小，比较规则是，找到所有牌中最大的牌，按单张的比较规则
         foreach (var card2 in cards2)
         {
-            if (CardRedThree.AllCards[card2].IsBigger(CardRedThree.AllCards[maxcardnum2], playerNum))
+            if (CardRedThree.AllCards[card2].IsBigger(CardRedThree.AllCards[maxCard2], playerNum))
             {
-                maxcardnum2 = card2;
+                maxCard2 = card2;
             }
         }
         //返回最大牌的比较结果
-      return  CardRedThree.AllCards[maxcardnum1].IsBigger(CardRedThree.AllCards[maxcardnum2], playerNum);
+      return  CardRedThree.AllCards[maxCard1].IsBigger(CardRedThree.AllCards[maxCard2], playerNum);
     }
 
 }

@@ -489,7 +489,7 @@ public class RedThreeRoom : SceneBase
                 gameState = GameState.STATE_WAIT;
                 break;
             case GameState.STATE_DEAL_CARD_START:
-                StartCoroutine(StartOutCard());
+                StartCoroutine(StartDealCard());
                 break;
             case GameState.STATE_DEAL_CARD_ANIMING://等待发牌动画
                 break;
@@ -789,7 +789,7 @@ public class RedThreeRoom : SceneBase
     /// <summary>
     /// 开始发牌
     /// </summary>
-    private IEnumerator StartOutCard()
+    private IEnumerator StartDealCard()
     {
         isStarGame = true;
         whiterMask.SetActive(true);
@@ -905,7 +905,7 @@ public class RedThreeRoom : SceneBase
         CardRedThreeSampleInfo.PopStateChangeCallBack = null;
         if (gameState == GameState.STATE_DEAL_CARD_ANIMING)
         {
-            StartCoroutine(OutCardAnimDelay());
+            StartCoroutine(DealCardAnimDelay());
         }
         else
         {
@@ -913,7 +913,7 @@ public class RedThreeRoom : SceneBase
         }
     }
 
-    private IEnumerator OutCardAnimDelay()
+    private IEnumerator DealCardAnimDelay()
     {
         while (gameState != GameState.STATE_DEAL_CARD_END)
         {
@@ -1679,15 +1679,15 @@ public class RedThreeRoom : SceneBase
         public void AddReraiseCards(CardRedThree card)
         {
             if (showCards.Contains(card.Index)) return;
-            GameObject obj1 = GameObject.Instantiate(showCard.gameObject, showCard.transform.parent, false);
-            obj1.SetActive(true);
-            Image card1Img = obj1.GetComponent<Image>();
-            Text text1 = obj1.GetComponentInChildren<Text>();
-            card1Img.sprite = UGUIUtils.Load<Sprite>("Image/Play/RedThree/" + (int)card.CardSuit);
-            text1.text = card.CardNum.ToString();
-            text1.color = (int)card.CardSuit >= 5 ? Color.black : Color.red;
+            GameObject cardObj = GameObject.Instantiate(showCard.gameObject, showCard.transform.parent, false);
+            cardObj.SetActive(true);
+            Image cardImg = cardObj.GetComponent<Image>();
+            Text cardText = cardObj.GetComponentInChildren<Text>();
+            cardImg.sprite = UGUIUtils.Load<Sprite>("Image/Play/RedThree/" + (int)card.CardSuit);
+            cardText.text = card.CardNum.ToString();
+            cardText.color = (int)card.CardSuit >= 5 ? Color.black : Color.red;
             showCards.Add(card.Index);
-            showCardsObj.Add(obj1);
+            showCardsObj.Add(cardObj);
         }
 
         public void ClearReraiseCards()
@@ -1943,16 +1943,16 @@ public class RedThreeRoom : SceneBase
                     chatImgCort = GenericHelp.StartCor(StopChatAnim(id.ToString(), data.Turn));
                     break;
                 case ChatType.Chat_Text:
-                    ChatData data1 = RootData.ChatDataDic[ChatType.Chat_Text][id];
+                    ChatData textData = RootData.ChatDataDic[ChatType.Chat_Text][id];
                     chatText.transform.parent.gameObject.SetActive(true);
-                    chatText.text = data1.ChatStr;
+                    chatText.text = textData.ChatStr;
                     if (chatTexCort != null)
                     {
                         GenericHelp.StopCor(chatTexCort);
                         chatTexCort = null;
                     }
                     AudioController.PlaySound(string.Format(AudioClipPathManager.PChatyy,sex,sex,id));
-                    chatTexCort = GenericHelp.StartCor(StopChatTextAnim(data1.ShowTime));
+                    chatTexCort = GenericHelp.StartCor(StopChatTextAnim(textData.ShowTime));
                     break;
                 case ChatType.Chat_Edit_Text:
                     chatText.transform.parent.gameObject.SetActive(true);
@@ -1966,32 +1966,32 @@ public class RedThreeRoom : SceneBase
                     break;
                 case ChatType.Chat_Voice:
                     AudioController.SetPauseBGM(true);
-                    byte[] data2 = audio.ToArray();
+                    byte[] voiceData = audio.ToArray();
                     //先解压缩
-                    data2 = CodeCompress.Decompress(data2);
+                    voiceData = CodeCompress.Decompress(voiceData);
                     int scalingFactor = 32767;
-                    float[] floatData = new float[data2.Length / 2];
+                    float[] floatData = new float[voiceData.Length / 2];
                     byte[] temp = new byte[2];
                     for (int j = 0; j < floatData.Length; j++)
                     {
-                        temp[0] = data2[j * 2];
-                        temp[1] = data2[j * 2 + 1];
+                        temp[0] = voiceData[j * 2];
+                        temp[1] = voiceData[j * 2 + 1];
                         float currentValue = System.BitConverter.ToInt16(temp, 0);
                         floatData[j] = currentValue / scalingFactor;
                     }
-                    AudioClip pclceh = AudioClip.Create("talk", floatData.Length, 1, 8000, false);
-                    pclceh.SetData(floatData, 0);
-                    AudioController.PlaySound(pclceh);
+                    AudioClip clip = AudioClip.Create("talk", floatData.Length, 1, 8000, false);
+                    clip.SetData(floatData, 0);
+                    AudioController.PlaySound(clip);
                     //播放动画
                     chatyy.SetActive(true);
-                    yytime.text = (int)(pclceh.length) + "''";
+                    yytime.text = (int)(clip.length) + "''";
                     if (chatYYCort != null)
                     {
                         AudioController.SetPauseBGM(false);
                         GenericHelp.StopCor(chatYYCort);
                         chatYYCort = null;
                     }
-                    chatYYCort = GenericHelp.StartCor(StopChatYYAnim(pclceh.length));
+                    chatYYCort = GenericHelp.StartCor(StopChatYYAnim(clip.length));
                     break;
             }
         }

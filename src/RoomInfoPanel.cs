@@ -96,8 +96,8 @@ public class RoomInfoPanel : PlaneBase
       }
       else
       {
-        GameObject gameObject = GameObject.Instantiate(roomModel, roomModel.transform.parent, false);
-        info = new MyCreateRoomInfo(gameObject);
+        GameObject row = GameObject.Instantiate(roomModel, roomModel.transform.parent, false);
+        info = new MyCreateRoomInfo(row);
         createList.Add(info);
       }
       info.Refresh(item);

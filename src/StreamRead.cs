@@ -18,16 +18,16 @@ public class StreamRead
     /// <param name="obj"></param>
     public static void ReadFromStream(BinaryReader reader, System.Type type, object obj)
     {
-        FieldInfo[] buffer = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        IEnumerable<FieldInfo> selectedfi = from FieldInfo fi in buffer orderby ((FieldOrderAttribute)fi.GetCustomAttributes(typeof(FieldOrderAttribute), false)[0]).Order select fi;
+        FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        IEnumerable<FieldInfo> selectedfi = from FieldInfo fi in fields orderby ((FieldOrderAttribute)fi.GetCustomAttributes(typeof(FieldOrderAttribute), false)[0]).Order select fi;
         foreach (FieldInfo fi in selectedfi)
         {
-            object valueValue = GetValue(fi.FieldType, reader);
+            object value = GetValue(fi.FieldType, reader);
             // GetValue returns null for non-primitive types, which routes the field to the list or
             // nested-class branch below.
-            if (valueValue != null)
+            if (value != null)
             {
-                fi.SetValue(obj, valueValue);
+                fi.SetValue(obj, value);
             }
             else if (fi.FieldType.IsClass )
             {

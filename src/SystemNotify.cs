@@ -36,9 +36,9 @@ public class SystemNotify : MonoBehaviour
     /// </summary>
     public static List<string> GetNotifiction()
     {
-        List<string> citypes = new List<string>(Instance.serverNotifictions);
+        List<string> notifictions = new List<string>(Instance.serverNotifictions);
         Instance.serverNotifictions.Clear();
-        return citypes;
+        return notifictions;
     }
 
 }

@@ -43,7 +43,7 @@ public class VotePanel : PlaneBase
     instance = this;
     UGUIUtils.Attach(this.gameObject, this);
     UGUIUtils.AddListenClick(agree.gameObject, OnAgree);
-    UGUIUtils.AddListenClick(deny.gameObject, OnTimeDown);
+    UGUIUtils.AddListenClick(deny.gameObject, OnDeny);
 
     AddRegistNotifyUpdateUICallback(Msg_ID.S2C_DISMISS_ROOM_VOTE_FANAL_RESULT_ID, VoteFanalResult);
     InitData();
@@ -153,7 +153,7 @@ public class VotePanel : PlaneBase
     SetBtnState(false);
   }
 
-  void OnTimeDown()
+  void OnDeny()
   {
     QueryAssmbly.C2S_Dismiss_Room_Vote_Result(PlayerInfo.roomData.RoomCode, (byte)Room_Dismiss_Vote_State.Room_Dismiss_Vote_State_Deny);
     SetBtnState(false);

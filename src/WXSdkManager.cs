@@ -225,8 +225,8 @@ public class WXSdkManager
         {
             // Session sharing sends a capture from the RootCanvas camera, sized as screen size
             // times the canvas scale factor. Timeline sharing sends a bundled image as JPG.
-            Canvas cavas = GameObject.Find("RootCanvas").GetComponent<Canvas>();
-            yield return UGUIUtils.CaptureByCamera(cavas.worldCamera, new Rect(Vector2.zero, new Vector2(Screen.width, Screen.height) * cavas.scaleFactor), (x) => {
+            Canvas canvas = GameObject.Find("RootCanvas").GetComponent<Canvas>();
+            yield return UGUIUtils.CaptureByCamera(canvas.worldCamera, new Rect(Vector2.zero, new Vector2(Screen.width, Screen.height) * canvas.scaleFactor), (x) => {
                 PlatformHelper.GameSharePic(x, scene);
             });
         }

@@ -36,12 +36,12 @@ namespace GameNetwork
         /// </summary>
         public Socket NewSocket(string ip, int port)
         {
-            Socket m_Socekt = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp); //创建socket
+            Socket m_Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp); //创建socket
             // The socket is passed as the async state so the callback can get it back from
             // ar.AsyncState.
-            m_Socekt.BeginConnect(IPAddress.Parse(ip), port, ServerConnected, m_Socekt); //异步连接
+            m_Socket.BeginConnect(IPAddress.Parse(ip), port, ServerConnected, m_Socket); //异步连接
 
-            return m_Socekt;
+            return m_Socket;
         }
 
 

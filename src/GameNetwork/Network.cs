@@ -240,7 +240,7 @@ namespace GameNetwork
                     if (serverMessage.Count > 0)
                     {
                         Message msg = serverMessage.Dequeue();
-                        ReceiveMessageHandler tmp = null;
+                        ReceiveMessageHandler handler;
                         // A reply that was being waited for clears its pending entry and closes
                         // the wait mask before any handler runs.
                         if (waiForServerResponse.ContainsKey((Msg_ID)msg.msgID))
@@ -250,17 +250,17 @@ namespace GameNetwork
                         }
                         // Response handlers are not removed after use, so a later message with the
                         // same id calls them again.
-                        if (responsCallbackHandler.TryGetValue((Msg_ID)msg.msgID, out tmp))
+                        if (responsCallbackHandler.TryGetValue((Msg_ID)msg.msgID, out handler))
                         {
-                            tmp(msg);
+                            handler(msg);
                         }
-                        if (serverInitiativeNotifyDataCallback.TryGetValue((Msg_ID)msg.msgID, out tmp))
+                        if (serverInitiativeNotifyDataCallback.TryGetValue((Msg_ID)msg.msgID, out handler))
                         {
-                            tmp(msg);
+                            handler(msg);
                         }
-                        if (serverInitiativeNotifyUICallback.TryGetValue((Msg_ID)msg.msgID, out tmp))
+                        if (serverInitiativeNotifyUICallback.TryGetValue((Msg_ID)msg.msgID, out handler))
                         {
-                            tmp(msg);
+                            handler(msg);
                         }
                     }
                 }
@@ -521,11 +521,11 @@ namespace GameNetwork
                             }
                         }
                 }
-                catch (System.Net.Sockets.SocketException scoketEx)
+                catch (System.Net.Sockets.SocketException socketEx)
                 {
                     // 10035 is the Winsock would-block code. It is retried; any other socket error
                     // ends the loop as a break.
-                    if (!scoketEx.NativeErrorCode.Equals(10035))
+                    if (!socketEx.NativeErrorCode.Equals(10035))
                     {
                         connectState = NetWorkConnectState.STATE_CONNECT_BREAK;
                         break;
@@ -721,8 +721,8 @@ public class StreamWriter
     /// </summary>
     public static void WriteToStream(BinaryWriter writer, System.Type type, object obj)
     {
-        FieldInfo[] buffer = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-        IEnumerable<FieldInfo> selectedfi = from FieldInfo fi in buffer orderby ((FieldOrderAttribute)fi.GetCustomAttributes(typeof(FieldOrderAttribute), false)[0]).Order select fi;
+        FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        IEnumerable<FieldInfo> selectedfi = from FieldInfo fi in fields orderby ((FieldOrderAttribute)fi.GetCustomAttributes(typeof(FieldOrderAttribute), false)[0]).Order select fi;
         foreach (FieldInfo fi in selectedfi)
         {
             if (fi.FieldType == typeof(string))
@@ -764,8 +764,8 @@ public class StreamWriter
             {
                 if (fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    System.Reflection.PropertyInfo ticket = fi.FieldType.GetProperty("Count");
-                    int len = (int)ticket.GetValue(fi.GetValue(obj), null);
+                    System.Reflection.PropertyInfo countProperty = fi.FieldType.GetProperty("Count");
+                    int len = (int)countProperty.GetValue(fi.GetValue(obj), null);
                     writer.Write((uint)len);
                     foreach (var item in (fi.GetValue(obj) as System.Collections.IEnumerable))
                     {
