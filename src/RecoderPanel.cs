@@ -255,7 +255,7 @@ public class RecoderPanel : PlaneBase
     audio.clip.GetData(soundata, 0);
 
     byte[] bytData = new byte[soundata.Length * 2];
-    int rescaleFactor = 32767;//转换成short的最大值
+    int rescaleFactor = short.MaxValue;//转换成short的最大值
     for (int i = 0; i < soundata.Length; i++)
     {
       // Float samples in -1..1 become 16-bit values in BitConverter byte order, two bytes per

@@ -1969,7 +1969,7 @@ public class RedThreeRoom : SceneBase
                     byte[] voiceData = audio.ToArray();
                     //先解压缩
                     voiceData = CodeCompress.Decompress(voiceData);
-                    int scalingFactor = 32767;
+                    int scalingFactor = short.MaxValue;
                     float[] floatData = new float[voiceData.Length / 2];
                     byte[] temp = new byte[2];
                     for (int j = 0; j < floatData.Length; j++)
